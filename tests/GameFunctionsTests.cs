@@ -21,13 +21,12 @@ public class GameFunctionsTests
         Assert.Equal(5f, GameFunctions.Clampf(9, 1, 5));
         Assert.Equal(3f, GameFunctions.Clampf(3, 1, 5));
 
-        Transform root = new GameObject("Root").transform;
-        var made = Enumerable.Range(0, 6).Select(i => new GameObject("Point " + i).transform).ToList();
-        made.ForEach(t => t.parent = root);
-        List<Transform> children = GameFunctions.GetTransformChildren(root);
-        Assert.Equal(made, children);
+        Play.Load(3);
+        Transform root = GameObject.Find("People_points").transform;
+        List<Transform> children = GameController.Instance.GetPeopleWayPoints();
+        Assert.Equal(Enumerable.Range(0, root.childCount).Select(root.GetChild), children);
 
         GameFunctions.ShuffleList(children);
-        Assert.Equal(made.OrderBy(t => t.name), children.OrderBy(t => t.name));
+        Assert.Equal(root.Cast<Transform>().OrderBy(t => t.name), children.OrderBy(t => t.name));
     }
 }
