@@ -189,9 +189,7 @@ public class GameController : Singleton<GameController>
         for(int i = 0; i < hole_bots.Length; i++)
         {
             hole_bots[i].position = hpp[i].position;
-            // For each bot, the name is picked at a random index of the shuffled list, not taken
-            // in order.
-            int ni = Random.Range(0, nicknames.Length);
+            int ni = i;
             hole_bots[i].GetComponent<HoleStats>().SetNickname(ln[ni]);
             game_players.Add(hole_bots[i].GetComponent<HoleStats>());
             UIController.Instance.SetBotNick(i, ln[ni]);
