@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     // The buttons of the loaded scene, by name.
-    public static readonly Dictionary<string, System.Action> buttons = new Dictionary<string, System.Action>();
+    public static readonly Dictionary<string, System.Action> buttons = new();
     public static readonly string[] panels = { "Ready_panel", "Game_data", "Result_panel", "Pause_panel", "Lose_panel" };
 
     // The build list: 0 Logo, 1 Loading, 2 Menu, 3 Level 1, 4 Level 2.
@@ -95,6 +95,8 @@ public static class Scenes
                 Add<Collider>(prop);
             }
 
+        // The controls come first, so that each frame moves the holes before they keep to the world.
+        Transform controls = Make("Controls").transform;
         GameObject effect = Engine.Template(new GameObject("Absorb_effect"));
         Hole player = MakeHole("Player", true, effect, out Transform player_ui);
         var bots = new Transform[4];
@@ -102,10 +104,10 @@ public static class Scenes
         for (int i = 0; i < 4; i++)
         {
             Hole bot = MakeHole("Bot " + (i + 1), false, effect, out bots_ui[i]);
-            Add<BotControl>(bot.gameObject, "hole", bot);
+            Add<BotControl>(Make("Bot_control " + (i + 1), controls), "hole", bot);
             bots[i] = bot.transform;
         }
-        Add<PlayerControl>(Make("Player_control"), "hole", player);
+        Add<PlayerControl>(Make("Player_control", controls), "hole", player);
         Add<GameController>(Make("Game_controller"), "WORLD_WIDTH", 76f, "WORLD_HEIGHT", 56f, "center_point", center,
             "people_way_points_root", people_points, "car_way_points_root", car_points, "holes_init_points_root", spawn_points,
             "hole_bots", bots, "hole_player", player.transform);

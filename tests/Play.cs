@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // Loads the example's own scenes and runs frames of 1/60 s, as the game's host does.
 static class Play
@@ -20,5 +24,43 @@ static class Play
     {
         for (int i = (int)Math.Round(seconds * 60); i > 0; i--)
             Engine.Frame(1 / 60f);
+    }
+
+    // Level 1 past its three-second countdown.
+    public static void StartRound()
+    {
+        Load(3);
+        Run(3.1f);
+    }
+
+    public static void Remove(Func<GameObject, bool> which)
+    {
+        foreach (GameObject obj in Engine.ActiveObjects().Where(which).ToList())
+            UnityEngine.Object.Destroy(obj);
+    }
+
+    // An object by its path from an active root, inactive ones below it too.
+    public static Transform At(string path) => path.Split('/').Skip(1).Aggregate(GameObject.Find(path.Split('/')[0]).transform, (t, name) => t.Find(name));
+    public static string TextAt(string path) => At(path).GetComponent<Text>().text;
+    public static bool Shown(string name) => GameObject.Find(name);
+
+    public static List<HoleStats> Holes() => Engine.ActiveObjects().Select(o => o.GetComponent<HoleStats>()).Where(h => h).ToList();
+    public static Hole Player => GameObject.Find("Player").GetComponent<Hole>();
+
+    // What the game prints while the action runs.
+    public static string Printed(Action action)
+    {
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
     }
 }
