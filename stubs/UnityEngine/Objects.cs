@@ -30,9 +30,7 @@ public class Object
     {
         GameObject clone = Copy(original, parent);
         clone.name = original.name + "(Clone)";
-        foreach (GameObject o in Engine.Walk(new[] { clone.transform }, true))
-            foreach (Component c in o.components.ToList())
-                Engine.Send(c, "Awake");
+        Engine.Wake(new[] { clone.transform });
         return clone;
     }
 
