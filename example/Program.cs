@@ -27,8 +27,7 @@ public static class Program
             switch (words[0])
             {
                 case "wait":
-                    for (int i = (int)Math.Round(float.Parse(arg) * 60); i > 0; i--)
-                        Engine.Frame(1 / 60f);
+                    Wait(float.Parse(arg));
                     break;
                 case "mouse":
                     string[] xy = arg.Split(' ');
@@ -61,6 +60,13 @@ public static class Program
         {
             Console.WriteLine("bad arguments: " + line);
         }
+    }
+
+    // Runs frames of 1/60 s for that many seconds.
+    public static void Wait(float seconds)
+    {
+        for (int i = (int)Math.Round(seconds * 60); i > 0; i--)
+            Engine.Frame(1 / 60f);
     }
 
     static string Path(Transform t) => t.parent is null ? t.name : Path(t.parent) + "/" + t.name;

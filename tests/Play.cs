@@ -20,11 +20,7 @@ static class Play
         Engine.Frame(0);
     }
 
-    public static void Run(float seconds)
-    {
-        for (int i = (int)Math.Round(seconds * 60); i > 0; i--)
-            Engine.Frame(1 / 60f);
-    }
+    public static void Run(float seconds) => Program.Wait(seconds);
 
     // Level 1 past its three-second countdown.
     public static void StartRound()
