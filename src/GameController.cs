@@ -169,6 +169,8 @@ public class GameController : Singleton<GameController>
             // The bonus is computed before the wait, so it reflects the time elapsed when the wait
             // began.
             yield return new WaitForSeconds(wait_time);
+            if (is_gameover)
+                break;
             // The integer Random.Range excludes its upper bound, so ib is always a valid index.
             int ib = Random.Range(0, hole_bots.Length);
             print("balance add score : " + ib + " bot");

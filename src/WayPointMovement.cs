@@ -17,6 +17,7 @@ public class WayPointMovement : MonoBehaviour {
     private float rest_time = 3;
     [SerializeField]
     private float rest_chance = 0.25f; // chance to take rest
+    private float move_speed; // speed to resume with after StopMove
 
     public void SetWayPoints(List<Transform> points) {
         way_points = points.ToArray();
@@ -74,7 +75,7 @@ public class WayPointMovement : MonoBehaviour {
         int ind = 0;
         do {
             ind = Random.Range(0, way_points.Length);
-        } while (ind == ind_point);
+        } while (ind == ind_point && way_points.Length > 1);
         ind_point = ind;
         agent.SetDestination(way_points[ind_point].position);
     }
@@ -85,11 +86,16 @@ public class WayPointMovement : MonoBehaviour {
 
     public void StopMove() {
         agent.isStopped = true;
+        move_speed = agent.speed;
         agent.speed = 0;
         agent.enabled = false;
     }
 
     public void StartMove() {
+        if (!agent.enabled) {
+            agent.enabled = true;
+            agent.speed = move_speed;
+        }
         agent.isStopped = false;
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.AI;
@@ -194,6 +195,21 @@ public class RoundTests
                 Assert.Same(player.transform, swallowed.parent);
                 Assert.False(swallowed.GetComponent<NavMeshAgent>().enabled);
             }
+            // Stopped and started again, a walker goes on at its speed; in random mode with a single
+            // waypoint it stays there.
+            NavMeshAgent agent = Engine.ActiveObjects().Select(o => o.GetComponent<NavMeshAgent>()).First(a => a && a.enabled && a.remainingDistance > 1);
+            WayPointMovement mover = agent.GetComponent<WayPointMovement>();
+            float speed = agent.speed;
+            Vector3 from = agent.transform.position;
+            mover.StopMove();
+            mover.StartMove();
+            Play.Run(1 / 60f);
+            Assert.Equal(speed / 60, (agent.transform.position - from).magnitude, 3);
+            typeof(WayPointMovement).GetField("is_random_point", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mover, true);
+            Transform point = Play.At("People_points").GetChild(0);
+            mover.SetWayPoints(new List<Transform> { point });
+            agent.transform.position = point.position;
+            Assert.True(Task.Run(() => Play.Run(1 / 60f)).Wait(5000));
             Play.Run(25);
         });
         Assert.Matches(@"Man \d+ animation: Idle", printed);
