@@ -191,10 +191,9 @@ public class GameController : Singleton<GameController>
         for(int i = 0; i < hole_bots.Length; i++)
         {
             hole_bots[i].position = hpp[i].position;
-            int ni = i;
-            hole_bots[i].GetComponent<HoleStats>().SetNickname(ln[ni]);
+            hole_bots[i].GetComponent<HoleStats>().SetNickname(ln[i]);
             game_players.Add(hole_bots[i].GetComponent<HoleStats>());
-            UIController.Instance.SetBotNick(i, ln[ni]);
+            UIController.Instance.SetBotNick(i, ln[i]);
         }
         hole_player.position = hpp[hole_bots.Length].position;
         // Falls back to "Player" when no name is saved under PlayerName.
