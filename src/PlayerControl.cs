@@ -22,7 +22,7 @@ public class PlayerControl : MonoBehaviour {
         mPosition.z = dist;
         Vector3 target = Camera.main.ScreenToWorldPoint(mPosition);
         target.y = hole.transform.position.y;
-        Vector3 distance = (target - hole.transform.position).normalized;
-        hole.Move(distance);
+        Vector3 direction = (target - hole.transform.position).normalized;
+        hole.Move(direction);
     }
 }
