@@ -41,10 +41,10 @@ public class BotControl : MonoBehaviour
             float wh = GameController.Instance.WORLD_HEIGHT; 
             float xleft = cp.x - ww / 2;
             float xright = cp.x + ww / 2;
-            float yleft = cp.z - wh / 2;
-            float yright = cp.z + wh / 2;
+            float zdown = cp.z - wh / 2;
+            float zup = cp.z + wh / 2;
             float xp = GameFunctions.NextGaussianRange(xleft, xright);
-            float zp = GameFunctions.NextGaussianRange(yleft, yright);
+            float zp = GameFunctions.NextGaussianRange(zdown, zup);
             vpos = new Vector3(xp, hole.transform.position.y, zp);
             // The heading is fixed when the target is chosen, so the hole keeps moving the same
             // way past the target until the next pick.
